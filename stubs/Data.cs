@@ -246,7 +246,8 @@ namespace Dot.StreamObject
             }
         }
 
-        private List<AttributeMapping> Keys(EntityObject entity, CriteriaRetrieve criteria)
+        // Adds "key column = its value" for each key column of the entity, and returns those columns.
+        private List<AttributeMapping> KeyCondition(EntityObject entity, CriteriaRetrieve criteria)
         {
             List<AttributeMapping> maps = AttributeMapping.Of(entity.GetType());
             List<string> keys = KeyColumns(maps[0].TableName);
@@ -282,7 +283,7 @@ namespace Dot.StreamObject
         public void RetrieveEntity(EntityObject entity)
         {
             CriteriaRetrieve criteria = new CriteriaRetrieve(entity.GetType());
-            Keys(entity, criteria);
+            KeyCondition(entity, criteria);
             EntityObject found = Retrieve(criteria).FirstOrDefault();
             if (found == null) return;
             foreach (AttributeMapping m in AttributeMapping.Of(entity.GetType())) m.Property.SetValue(entity, m.Property.GetValue(found));
@@ -307,7 +308,7 @@ namespace Dot.StreamObject
             string sql;
             if (entity.Verified)
             {
-                List<AttributeMapping> keys = Keys(entity, criteria);
+                List<AttributeMapping> keys = KeyCondition(entity, criteria);
                 string where = criteria.Where();
                 sql = "UPDATE " + maps[0].TableName + " SET "
                     + string.Join(", ", maps.Except(keys).Select(m => m.ColumnName + " = " + criteria.Parameter(m.Property.GetValue(entity)))) + where;
@@ -324,7 +325,7 @@ namespace Dot.StreamObject
         public void DeleteEntity(EntityObject entity)
         {
             CriteriaRetrieve criteria = new CriteriaRetrieve(entity.GetType());
-            Keys(entity, criteria);
+            KeyCondition(entity, criteria);
             Run("DELETE FROM " + AttributeMapping.Of(entity.GetType())[0].TableName + criteria.Where(), criteria.Values, reader => reader.RecordsAffected);
         }
     }

@@ -94,6 +94,15 @@ public class BusinessTests : Fixture
     }
 
     [Fact]
+    public void DescendingOrderSettingTurnsBrowsingAround()
+    {
+        Exec("INSERT INTO zz_setting VALUES ('ZZOrderByAsc', 'NO')");
+        Assert.Equal("D003", Retrieve("FIRST").SO_DMI);
+        Assert.Equal("D001", Retrieve("NEXT", "D002").SO_DMI);
+        Assert.Equal("D003", Retrieve("PREV", "D002").SO_DMI);
+    }
+
+    [Fact]
     public void RetrievesReportTheEndsAndTheMissingRight()
     {
         Assert.Equal("SO_DMI:DataEOF", Errors(Retrieve("NEXT", "D003")));
