@@ -206,8 +206,7 @@ namespace Ixlelin.Framework.Business
         // A column of the query, named with or without its table; else null.
         private string Column(string name)
         {
-            AttributeMapping m = AttributeMappings.FirstOrDefault(a => string.Equals(a.ColumnName, name, StringComparison.OrdinalIgnoreCase)
-                || string.Equals(a.TableName + "." + a.ColumnName, name, StringComparison.OrdinalIgnoreCase));
+            AttributeMapping m = AttributeMapping.Find(AttributeMappings, name);
             return m == null ? null : m.TableName + "." + m.ColumnName;
         }
 

@@ -20,6 +20,13 @@ namespace Dot.StreamObject
         public string Name { get; set; } = "";
         internal PropertyInfo Property;
 
+        // The mapping of a column named with or without its table ("SORMITM.SO_NO" or "SO_NO"); else null.
+        internal static AttributeMapping Find(IEnumerable<AttributeMapping> maps, string name)
+        {
+            return maps.FirstOrDefault(a => string.Equals(a.ColumnName, name, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(a.TableName + "." + a.ColumnName, name, StringComparison.OrdinalIgnoreCase));
+        }
+
         private static readonly Dictionary<Type, List<AttributeMapping>> _Maps = new Dictionary<Type, List<AttributeMapping>>();
 
         // The mapped properties of an entity type, each with its column.
@@ -115,11 +122,7 @@ namespace Dot.StreamObject
         // A column of the entity's table, named with or without its table; else null.
         internal string Column(string column)
         {
-            column = column ?? "";
-            string name = column.Split('.').Last();
-            AttributeMapping m = AttributeMapping.Of(EntityType).FirstOrDefault(a =>
-                string.Equals(a.ColumnName, name, StringComparison.OrdinalIgnoreCase)
-                && (!column.Contains(".") || string.Equals(a.TableName + "." + a.ColumnName, column, StringComparison.OrdinalIgnoreCase)));
+            AttributeMapping m = AttributeMapping.Find(AttributeMapping.Of(EntityType), column);
             return m == null ? null : m.ColumnName;
         }
 
