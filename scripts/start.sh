@@ -6,7 +6,11 @@ cd "$(dirname "$0")/.."
 run=/tmp/uid02803c
 stop() {
     [ -f $run/nginx.pid ] && nginx -c $run/nginx.conf -s stop 2>/dev/null || true
-    pkill -f 'fastcgi-mono-server4.exe /applications=/:' 2>/dev/null || true
+    if [ -f $run/fastcgi.pid ]; then
+        pid=$(cat $run/fastcgi.pid)
+        kill "$pid" 2>/dev/null && while kill -0 "$pid" 2>/dev/null; do sleep 0.2; done
+        rm -f $run/fastcgi.pid
+    fi
 }
 stop
 [ "${1:-}" = stop ] && exit 0
@@ -33,5 +37,6 @@ http {
 }
 CONF
 nohup fastcgi-mono-server4 /applications=/:"$PWD/web" /socket=tcp:127.0.0.1:9000 > $run/fastcgi.log 2>&1 &
+echo $! > $run/fastcgi.pid
 nginx -c $run/nginx.conf
 echo "Open http://127.0.0.1:8080/UID02803C.ashx?ZZLiveBlock=DEMO&PNL.UID02803A.XSO_NO=SO0001"
