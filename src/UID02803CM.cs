@@ -165,9 +165,8 @@ namespace Ixlelin.UserPanel
 
             QueryRows objValue = new QueryRows(this.Trans);
             objValue.CommandText = oSelect.SQLStatement;
-            // The reader is opened with a fixed Top of 10, separate from the Restrict value set on
-            // the statement above. A change to paging has to keep both values in mind.
-            objValue.Top = 10;
+            // The reader takes the same Top + 1 rows as the Restrict value set on the statement above.
+            objValue.Top = objEventArgs.Top + 1;
             objValue.Open();
 
             Wxf objWxf = new Wxf();

@@ -34,8 +34,8 @@ namespace Ixlelin.UserPanel
         UID02803CE objEntity = _UID02803CV.Entity;
         if (cDefined_Code == "LOOKUP")
         {
-            // An empty option falls back to searching SO_DMI. The panel "column" slot then stores
-            // the lookup text rather than a column name.
+            // An empty option falls back to searching SO_DMI. The panel "column" slot then stays
+            // empty, so a restore takes this branch again.
             if (_UID02803CV.ZZWebOption != "")
             {
                 if (_UID02803CV.ZZWebOption != "ZZLOOKUP_ANY_COLUMN")
@@ -67,7 +67,7 @@ namespace Ixlelin.UserPanel
                 _XEventArgs.Data["LOOKUP_DATA"] = _UID02803CV.ZZLookup;
                 _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "SO_DMI";
                 _UID02803CV.ZZPanels["UID02803C", "lookup"] = _UID02803CV.ZZLookup;
-                _UID02803CV.ZZPanels["UID02803C", "column"] = _UID02803CV.ZZLookup;
+                _UID02803CV.ZZPanels["UID02803C", "column"] = "";
             }
         }else if (cDefined_Code == "PICKUP"){
             // Event options arrive as "name=value" pairs split on '|', with Base64 values,
@@ -234,6 +234,7 @@ namespace Ixlelin.UserPanel
         }
         catch( Exception ex ) 
         {
+            _UID02803CV.Exceptions.Add( new LogisticException( "UID02803C", ex.Message, "" ) );
             ZZTrace.Error(ZFILE_NAME, ex );
             try
             {
@@ -245,8 +246,9 @@ namespace Ixlelin.UserPanel
         }
         finally
         {
-            // Runs on every path, including after a commit, so the context is always closed.
-            Trans.Close();
+            // Runs on every path, including after a commit, so the context is always closed once
+            // it was created.
+            if (Trans != null) Trans.Close();
             ZZTrace.Debug( ZFILE_NAME, "Finally");
         }
     }

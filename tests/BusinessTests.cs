@@ -147,5 +147,9 @@ public class BusinessTests : Fixture
         Assert.Equal(new[] { "D001", "D005" }, found.Wxf.Rows.Select(r => (string)r["SO_DMI"]));
         Assert.Equal(new[] { ZZGeneral.Base64Encoder("SO_DMI=D001"), ZZGeneral.Base64Encoder("SO_DMI=D005") }, found.Wxf.Rows.Select(r => (string)r["PK_DATA"]));
         Assert.Equal("UID02803C:NotAccessRight", Errors(Logic("U3").Search(args, new UID02803CE())));
+
+        Exec("INSERT INTO sormitm (so_no, so_dmi, mitem_name01, zsecurity_code1) SELECT 'SO0003', 'F' || i, 'Freight', 'A' FROM generate_series(10, 29) i");
+        args.Top = 20;
+        Assert.Equal(21, Logic().Search(args, new UID02803CE()).Wxf.Rows.Count);
     }
 }

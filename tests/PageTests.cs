@@ -45,6 +45,10 @@ public class PageTests : Fixture
         string back = Post(found, "ACTIVETAB", "Txt_Quick_Search", "", "Txt_SORMITM_SO_DMI", "");
         Assert.Equal("box", Field(back, "Txt_Quick_Search"));
         Assert.Equal(new[] { "D003" }, ListRows(back));
+
+        string blank = Post(Open(), "LOOKUP", "Txt_Quick_Field", "", "Txt_Quick_Search", "d002");
+        string again = Post(Post(blank, "ACTIVETAB", "Txt_Quick_Search", "", "Txt_SORMITM_SO_DMI", ""), "LOOKUP", "Txt_Quick_Search", "pack");
+        Assert.Equal("Packing", Field(again, Name));
     }
 
     [Fact]
@@ -64,6 +68,7 @@ public class PageTests : Fixture
         Assert.Equal("SO0001|7.50", Exec("SELECT so_no || '|' || mitem_amt FROM sormitm WHERE mitem_name01 = 'Handling'"));
 
         Assert.Contains("MITEM_NAME01: DataMiss", Post(Open(), "ADDNEW", Name, ""));
+        Assert.Contains("<li>UID02803C: ", Post(Open(), "ADDNEW", Name, new string('X', 31), "Txt_SORMITM_MITEM_AMT", "1"));
         Assert.Equal(6L, Exec("SELECT count(*) FROM sormitm"));
     }
 
