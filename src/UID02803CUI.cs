@@ -261,7 +261,6 @@ namespace Ixlelin.UserPanel
     {
         _UID02803CV.OnInit( objHttpContext );
         DbName = _UID02803CV.DbName;
-        DbName = _UID02803CV.DbName;
         ZZEventArgs = _UID02803CV.ZZEventArgs;
         ZZVIEW_STATUS_CODE = _UID02803CV.ZZVIEW_STATUS_CODE;
         _UID02803CM.ZZLOGON_ID = _UID02803CV.ZZLOGON_ID;

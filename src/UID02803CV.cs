@@ -367,7 +367,7 @@ namespace Ixlelin.UserPanel
 				objCDF.NEW_CELL = true;
 				objCDF.LINE_REVEAL = false;
 				// Every extra field is kept in _ZZCDFElect as well as added to the form.
-				this._ZZCDFElect.Add((AComponent)objCDF);
+				this._ZZCDFElect.Add(objCDF);
 				oXForm.AddObject(objCDF);
 			}
 			//-------- Access RIGHT & Security
@@ -466,8 +466,6 @@ namespace Ixlelin.UserPanel
 			// code.
 			objSORMITM_XUID_CODE.Text = "UID02803C";
 			oXForm.AuthObject(objSORMITM_XUID_CODE);
-
-			string _XUID_NAME = _Captions.Caption(UID_CODE, "lbl_XUID_CODE");
 
 			// Dependencies are processed only after all controls, including the extra fields, have
 			// been added to the form.
