@@ -8,11 +8,11 @@ using Ixlelin.Framework.Business;
 using Ixlelin.Framework.Util;
 
 namespace Ixlelin.UserPanel
-{	/// <summary>
-	///<summary>
-	///Screen
-	///UID	:UID02803C
-	///<summary>	
+{
+	/// <summary>
+	/// Screen
+	/// UID	:UID02803C
+	/// </summary>
 	public class UID02803CV
 	{
 	#region WebSilverlight
@@ -142,7 +142,7 @@ namespace Ixlelin.UserPanel
 		{
 			this.UID_CODE = "UID02803C";	
 
-			// DbName must be set before the StreamContext is created at 152. Every helper below
+			// DbName must be set before the StreamContext is created below. Every helper
 			// receives that same Trans.
 			this.DbName = ZZGeneral.DbName();
 
@@ -478,7 +478,7 @@ namespace Ixlelin.UserPanel
 			_WebCellsPanel.ZZMUKI_EDITION = IXLELIN_EDITION;
 			_WebCellsPanel.Name = "Wxf";
 			_WebCellsPanel.UID_CODE = UID_CODE;
-			// This query code matches the ZZUSQL_CODE placed in the status data at 142. The list
+			// This query code matches the ZZUSQL_CODE placed in the status data above. The list
 			// and the status must name the same query.
 			_WebCellsPanel.USQL_CODE = "QID02803C";
 			_WebCellsPanel.STATUS_CODE = "VIEW";
