@@ -191,16 +191,21 @@ namespace Ixlelin.Framework.Business
             List<string> names = (mode == "ZZLOOKUP_ANY_COLUMN" ? (columns ?? "").Split(';') : new[] { columns })
                 .Select(Column).Where(c => c != null).ToList();
             if (string.IsNullOrEmpty(text) || names.Count == 0) return;
-            _Values.Add(text);
-            _Where.Add("(" + string.Join(" OR ", names.Select(c => "strpos(lower(" + c + "::text), lower(@p" + (_Values.Count - 1) + ")) > 0")) + ")");
+            string parameter = Parameter(text);
+            _Where.Add("(" + string.Join(" OR ", names.Select(c => "strpos(lower(" + c + "::text), lower(" + parameter + ")) > 0")) + ")");
         }
 
         internal void AddEquals(string column, string value)
         {
             string name = Column(column);
             if (name == null || string.IsNullOrEmpty(value)) return;
+            _Where.Add(name + " = " + Parameter(value));
+        }
+
+        private string Parameter(object value)
+        {
             _Values.Add(value);
-            _Where.Add(name + " = @p" + (_Values.Count - 1));
+            return "@p" + (_Values.Count - 1);
         }
 
         // A column of the query, named with or without its table; else null.
